@@ -76,6 +76,7 @@ namespace Host
         public string Screen()
         {
             StringBuilder screen = new StringBuilder();
+            FrameworkElement previous = null;
             foreach (FrameworkElement element in Tree(app.RootVisual).Concat(app.OpenWindows.SelectMany(Tree)))
             {
                 if (element is ChildWindow)
@@ -85,7 +86,8 @@ namespace Host
                 else if (element is CheckBox)
                     screen.Append("\n[" + element.Name + ": " + (((CheckBox)element).IsChecked.Value ? "[x] " : "[ ] ") + ((CheckBox)element).Content + "]");
                 else if (element is ButtonBase)
-                    screen.Append((screen.Length > 0 && screen[screen.Length - 1] == ']' ? " " : "\n") + "[" + element.Name + ": " + ((ButtonBase)element).Content + "]");
+                    screen.Append((previous is ButtonBase ? " " : "\n") + "[" + element.Name + ": " + ((ButtonBase)element).Content + "]");
+                previous = element;
             }
             return screen.ToString().TrimStart('\n') + "\n";
         }
