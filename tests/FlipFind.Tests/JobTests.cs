@@ -75,5 +75,198 @@ namespace FlipFind.Tests
             plugin.Run("wait 5");
             Assert.Equal("Flip-N-Find", Text(plugin, "txthead"));
         }
+
+        [Fact]
+        public void Cheat_ShowsTheBoardOnlyWhenChecked_AndIsCarriedToTheNextLevel()
+        {
+            Plugin plugin = new Plugin();
+            plugin.Run("click chkenablecheat");
+            plugin.Run("click chkenablecheat");
+            plugin.Run("click btnplay");
+            Assert.Equal("Cheat is disabled !", Text(plugin, "result"));
+
+            plugin = Play(1);
+            string[] rows = Text(plugin, "result").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(4, rows.Length);
+            Assert.All(rows, row => Assert.Equal(4, row.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Length));
+        }
+
+        [Fact]
+        public void Play_CountsSuccessfulAndFailedFlips_AndAFailedPairTurnsBackAfterASecond()
+        {
+            Plugin plugin = Play(0);
+            int[] board = Board(plugin);
+            int other = Enumerable.Range(2, 3).First(c => board[c - 1] != board[0]);
+
+            plugin.Run("click b1");
+            Assert.Equal(board[0].ToString(), Card(plugin, 1));
+            plugin.Run("click b" + other);
+            Assert.Equal("1", Text(plugin, "txtfailed"));
+            plugin.Run("wait 0.5");
+            Assert.Equal(board[other - 1].ToString(), Card(plugin, other));
+            plugin.Run("wait 0.6");
+            Assert.Equal("x", Card(plugin, 1));
+            Assert.Equal("x", Card(plugin, other));
+            plugin.Run("click b1");
+            plugin.Run("click b" + Partner(board, 1));
+            Assert.Equal(board[0].ToString(), Card(plugin, Partner(board, 1)));
+            Assert.Equal("4", Text(plugin, "txttotclick"));
+            Assert.Equal("1", Text(plugin, "txtsuccess"));
+            Assert.Equal("1", Text(plugin, "txtfailed"));
+            Assert.Equal("4", Text(plugin, "txttotflips"));
+            Assert.Equal("1", Text(plugin, "txttotsuccess"));
+            Assert.Equal("1", Text(plugin, "txttotfailed"));
+        }
+
+        [Fact]
+        public void AClickOnAFaceUpCard_TurnsNoCard_AndLeavesThePairOpen()
+        {
+            Plugin plugin = Play(0);
+            int[] board = Board(plugin);
+
+            plugin.Run("click b1");
+            plugin.Run("click b1");
+            Assert.Equal("2", Text(plugin, "txttotclick"));
+            Assert.Equal(new[] { board[0].ToString(), "x", "x", "x" }.OrderBy(c => c), Enumerable.Range(1, 4).Select(c => Card(plugin, c)).OrderBy(c => c));
+            plugin.Run("click b" + Partner(board, 1));
+            Assert.Equal("1", Text(plugin, "txtsuccess"));
+        }
+
+        [Fact]
+        public void FinishingALevel_OpensTheNextWithTheTotals_OrCancelGoesBack()
+        {
+            Plugin plugin = Play(0);
+            Solve(plugin);
+            Assert.Equal("You have completed this Level in 4 flips !\n\nSuccessful flips : 2\nFailed flips : 0\n\nClick OK to go to next level !", Text(plugin, "txtmsg"));
+            plugin.Run("click OKButton");
+            Assert.Equal(16, Board(plugin).Length);
+            plugin.Run("click b1");
+            Assert.Equal("1", Text(plugin, "txttotclick"));
+            Assert.Equal("0", Text(plugin, "txtsuccess"));
+            Assert.Equal("5", Text(plugin, "txttotflips"));
+            Assert.Equal("2", Text(plugin, "txttotsuccess"));
+
+            plugin = Play(0);
+            Solve(plugin);
+            plugin.Run("click CancelButton");
+            Assert.Null(plugin.Find("txtmsg"));
+            Assert.Equal("Play", ((Button)plugin.Find("btnplay")).Content);
+        }
+
+        [Fact]
+        public void FinishingTheGame_CrownsTheKingOnlyWhereSuccessfulFlipsExceedFailedOnes()
+        {
+            Plugin plugin = Play(3);
+            Solve(plugin);
+            Assert.EndsWith("Total flips : 120\nTotal successful flips : 60\nTotal failed flips : 0\n\n"
+                + "Your successful flips were more than failed flips.\n\nYou are now the King of Flip-N-Find !", Text(plugin, "txtmsg"));
+            plugin.Run("click OKButton");
+            Assert.NotNull(plugin.Find("btnplay"));
+
+            // as many failed flips as the game's 60 successful ones, two by two over unequal numbers,
+            // with cards left face down, since a board all face up is a finished level
+            plugin = Play(3);
+            int[] board = Board(plugin);
+            int[] byNumber = Enumerable.Range(1, 64).OrderBy(c => board[c - 1]).ToArray();
+            for (int round = 0; round < 2; round++)
+            {
+                for (int i = 0; i < 30; i++)
+                {
+                    plugin.Run("click b" + byNumber[i]);
+                    plugin.Run("click b" + byNumber[i + 32]);
+                }
+                plugin.Run("wait 1.1");
+            }
+            Solve(plugin);
+            Assert.EndsWith("Total failed flips : 60\n\nYour successful flips were less than failed flips.\n\n"
+                + "Sorry but you didn't qualify for the King of Flip-N-Find !", Text(plugin, "txtmsg"));
+            plugin.Run("click CancelButton");
+            Assert.NotNull(plugin.Find("btnplay"));
+        }
+
+        [Fact]
+        public void GiveUp_AsksFirst_ThenGoesBackOrLeavesTheLevelAsItWas()
+        {
+            Plugin plugin = Play(0);
+            plugin.Run("click b1");
+            plugin.Run("click hlgiveup");
+            Assert.Equal("Are you sure you want to give up ?", Text(plugin, "txtmsg"));
+            plugin.Run("click CancelButton");
+            Assert.Null(plugin.Find("txtmsg"));
+            Assert.NotEqual("x", Card(plugin, 1));
+            Assert.Equal("1", Text(plugin, "txttotclick"));
+            plugin.Run("click hlgiveup");
+            plugin.Run("click OKButton");
+            Assert.NotNull(plugin.Find("btnplay"));
+
+            plugin = Play(3);
+            plugin.Run("click hlgiveup");
+            Assert.Equal("Are you sure you want to give up ?\n\nIts just the last level, you are so close !", Text(plugin, "txtmsg"));
+            plugin.Run("click CancelButton");
+            Assert.Equal(64, Board(plugin).Length);
+        }
+
+        [Fact]
+        public void Reset_TurnsEveryCardBack_AndShowsTheEarlierLevelsTotals()
+        {
+            Plugin plugin = Play(1);
+            int[] board = Board(plugin);
+            plugin.Run("click b1");
+            plugin.Run("click b" + Partner(board, 1));
+            plugin.Run("click reset");
+            Assert.All(Enumerable.Range(1, 16), c => Assert.Equal("x", Card(plugin, c)));
+            Assert.Equal("0", Text(plugin, "txttotclick"));
+            Assert.Equal("0", Text(plugin, "txtsuccess"));
+            Assert.Equal("0", Text(plugin, "txtfailed"));
+            Assert.Equal("4", Text(plugin, "txttotflips"));
+            Assert.Equal("2", Text(plugin, "txttotsuccess"));
+            Assert.Equal("0", Text(plugin, "txttotfailed"));
+        }
+
+        [Fact]
+        public void AnExceptionInAHandler_IsReportedToThePage_AndTheGameGoesOn()
+        {
+            Plugin plugin = new Plugin();
+            ((Button)plugin.Find("btnplay")).Click += delegate { throw new InvalidOperationException("Oops"); };
+            TextWriter error = Console.Error;
+            StringWriter page = new StringWriter();
+            Console.SetError(page);
+            try
+            {
+                plugin.Run("click btnplay");
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            Assert.StartsWith("throw new Error(\"Unhandled Error in Silverlight Application Oops", page.ToString());
+            plugin.Run("click b1");
+            Assert.Equal("1", Text(plugin, "txttotclick"));
+        }
+
+        [Fact]
+        public void LoadPosition_DealsEachNumberTwice_AtShuffledPlaces()
+        {
+            LoadPosition deal = new LoadPosition(1, 64);
+            LoadPosition other = new LoadPosition(1, 64);
+
+            Assert.Equal(Enumerable.Range(1, 32).SelectMany(n => new[] { n, n }), deal.GetPopList().OrderBy(n => n));
+            Assert.Equal(Enumerable.Range(0, 64), deal.GetSeqList().OrderBy(n => n));
+            Assert.NotEqual(deal.GetSeqList().Select(n => deal.GetPopList()[n]), other.GetSeqList().Select(n => other.GetPopList()[n]));
+        }
+
+        [Theory]
+        [InlineData(typeof(MainPage))]
+        [InlineData(typeof(Level0))]
+        [InlineData(typeof(Level1))]
+        [InlineData(typeof(Level2))]
+        [InlineData(typeof(Level3))]
+        [InlineData(typeof(ChildWindow1))]
+        public void EveryView_HoldsEachElementThatItsPageNames(Type page)
+        {
+            object view = Activator.CreateInstance(page);
+            Assert.All(page.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => typeof(FrameworkElement).IsAssignableFrom(f.FieldType)),
+                field => Assert.NotNull(field.GetValue(view)));
+        }
     }
 }
