@@ -245,6 +245,20 @@ namespace FlipFind.Tests
         }
 
         [Fact]
+        public void Level3_AFailedPairThenOneClick_CountsNoSuccessfulFlip()
+        {
+            Plugin plugin = Play(3);
+            int[] board = Board(plugin);
+            int other = Enumerable.Range(2, 63).First(c => board[c - 1] != board[0]);
+
+            plugin.Run("click b1");
+            plugin.Run("click b" + other);
+            plugin.Run("click b" + Partner(board, other));
+            Assert.Equal("0", Text(plugin, "txtsuccess"));
+            Assert.Equal("1", Text(plugin, "txtfailed"));
+        }
+
+        [Fact]
         public void LoadPosition_DealsEachNumberTwice_AtShuffledPlaces()
         {
             LoadPosition deal = new LoadPosition(1, 64);

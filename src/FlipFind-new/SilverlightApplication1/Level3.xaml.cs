@@ -97,7 +97,10 @@ namespace FlipFind
                     if (b.Content.ToString() == "x")
                     {
                         if (clickcnt > 1)
+                        {
                             clickcnt = 0;
+                            clickedno[1] = 0;
+                        }
 
                         ck = _lst[_nos[i - 1]];
                         clickedno[clickcnt] = ck;
