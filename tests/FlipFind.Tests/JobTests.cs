@@ -16,6 +16,12 @@ namespace FlipFind.Tests
             return ((TextBlock)plugin.Find(name)).Text;
         }
 
+        // the level's flips, successful and failed flips, then the totals of the same
+        static string Counts(Plugin plugin)
+        {
+            return string.Join(" ", new[] { "txttotclick", "txtsuccess", "txtfailed", "txttotflips", "txttotsuccess", "txttotfailed" }.Select(name => Text(plugin, name)));
+        }
+
         static string Card(Plugin plugin, int card)
         {
             return (string)((Button)plugin.Find("b" + card)).Content;
@@ -110,12 +116,7 @@ namespace FlipFind.Tests
             plugin.Run("click b1");
             plugin.Run("click b" + Partner(board, 1));
             Assert.Equal(board[0].ToString(), Card(plugin, Partner(board, 1)));
-            Assert.Equal("4", Text(plugin, "txttotclick"));
-            Assert.Equal("1", Text(plugin, "txtsuccess"));
-            Assert.Equal("1", Text(plugin, "txtfailed"));
-            Assert.Equal("4", Text(plugin, "txttotflips"));
-            Assert.Equal("1", Text(plugin, "txttotsuccess"));
-            Assert.Equal("1", Text(plugin, "txttotfailed"));
+            Assert.Equal("4 1 1 4 1 1", Counts(plugin));
         }
 
         [Fact]
@@ -141,10 +142,7 @@ namespace FlipFind.Tests
             plugin.Run("click OKButton");
             Assert.Equal(16, Board(plugin).Length);
             plugin.Run("click b1");
-            Assert.Equal("1", Text(plugin, "txttotclick"));
-            Assert.Equal("0", Text(plugin, "txtsuccess"));
-            Assert.Equal("5", Text(plugin, "txttotflips"));
-            Assert.Equal("2", Text(plugin, "txttotsuccess"));
+            Assert.Equal("1 0 0 5 2 0", Counts(plugin));
 
             plugin = Play(0);
             Solve(plugin);
@@ -215,12 +213,7 @@ namespace FlipFind.Tests
             plugin.Run("click b" + Partner(board, 1));
             plugin.Run("click reset");
             Assert.All(Enumerable.Range(1, 16), c => Assert.Equal("x", Card(plugin, c)));
-            Assert.Equal("0", Text(plugin, "txttotclick"));
-            Assert.Equal("0", Text(plugin, "txtsuccess"));
-            Assert.Equal("0", Text(plugin, "txtfailed"));
-            Assert.Equal("4", Text(plugin, "txttotflips"));
-            Assert.Equal("2", Text(plugin, "txttotsuccess"));
-            Assert.Equal("0", Text(plugin, "txttotfailed"));
+            Assert.Equal("0 0 0 4 2 0", Counts(plugin));
         }
 
         [Fact]
