@@ -35,8 +35,6 @@ namespace System.Windows.Threading
 
         internal DateTime? NextDue()
         {
-            if (queue.Count > 0)
-                return DateTime.UtcNow;
             if (Timers.Count == 0)
                 return null;
             return Timers.Min(t => t.Due);
