@@ -29,14 +29,15 @@ namespace Host
             Dispatcher dispatcher = Deployment.Current.Dispatcher;
             dispatcher.RunDue();
             string[] words = command.Trim().Split(' ');
+            ButtonBase button = words[0] == "click" && words.Length == 2 ? Find(words[1]) as ButtonBase : null;
             double seconds;
             if (words[0] == "quit")
             {
                 Dispatcher.Invoke(app.OnExit);
                 return null;
             }
-            if (words[0] == "click" && words.Length == 2 && Find(words[1]) is ButtonBase)
-                Dispatcher.Invoke(((ButtonBase)Find(words[1])).OnClick);
+            if (button != null)
+                Dispatcher.Invoke(button.OnClick);
             else if (words[0] == "wait" && words.Length == 2 && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
                 Wait(seconds);
             else
