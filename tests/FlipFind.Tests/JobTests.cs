@@ -38,6 +38,12 @@ namespace FlipFind.Tests
             return Enumerable.Range(1, board.Length).First(c => c != card && board[c - 1] == board[card - 1]);
         }
 
+        // the first card whose number is not b1's
+        static int Unequal(int[] board)
+        {
+            return Enumerable.Range(2, board.Length - 1).First(c => board[c - 1] != board[0]);
+        }
+
         // turns every pair left without a miss, then waits for the completion dialog
         static void Solve(Plugin plugin)
         {
@@ -102,7 +108,7 @@ namespace FlipFind.Tests
         {
             Plugin plugin = Play(0);
             int[] board = Board(plugin);
-            int other = Enumerable.Range(2, 3).First(c => board[c - 1] != board[0]);
+            int other = Unequal(board);
 
             plugin.Run("click b1");
             Assert.Equal(board[0].ToString(), Card(plugin, 1));
@@ -242,7 +248,7 @@ namespace FlipFind.Tests
         {
             Plugin plugin = Play(3);
             int[] board = Board(plugin);
-            int other = Enumerable.Range(2, 63).First(c => board[c - 1] != board[0]);
+            int other = Unequal(board);
 
             plugin.Run("click b1");
             plugin.Run("click b" + other);
