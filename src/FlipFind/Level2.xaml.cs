@@ -170,8 +170,6 @@ namespace FlipFind
             success += _success;
             failed += _failed;
 
-            this.Content = new Level3(totclicks, success, failed, showcheat);
-
             _dt.Stop();
         }
 

@@ -150,8 +150,10 @@ namespace FlipFind.Tests
             plugin.Run("click b1");
             Assert.Equal("1 0 0 5 2 0", Counts(plugin));
 
-            plugin = Play(0);
+            // the level stays under the dialog until it is answered
+            plugin = Play(2);
             Solve(plugin);
+            Assert.DoesNotContain("[b37:", plugin.Screen());
             plugin.Run("click CancelButton");
             Assert.Null(plugin.Find("txtmsg"));
             Assert.Equal("Play", ((Button)plugin.Find("btnplay")).Content);
