@@ -200,6 +200,8 @@ namespace FlipFind
                 if (b != null) b.Content = ("x");  // revert back to orignal data
             }
             clickedbutt.Clear();
+            clickcnt = 0;
+            clickedno[1] = 0;
 
             System.Windows.Threading.DispatcherTimer _dt = (System.Windows.Threading.DispatcherTimer)sender;
             _dt.Stop();

@@ -220,6 +220,8 @@ namespace FlipFind
                     buttl.Content = "x";
             }
             clickedbutt.Clear();
+            clickcnt = 0;
+            clickedno[1] = 0;
             DispatcherTimer dt = (DispatcherTimer)sender;
             dt.Stop();
         }

@@ -245,10 +245,14 @@ namespace FlipFind.Tests
             Assert.Equal("1", Text(plugin, "txttotclick"));
         }
 
-        [Fact]
-        public void Level3_AFailedPairThenOneClick_CountsNoSuccessfulFlip()
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void ACardTurnedBack_IsNoLongerHalfOfAPair(int level)
         {
-            Plugin plugin = Play(3);
+            Plugin plugin = Play(level);
             int[] board = Board(plugin);
             int other = Unequal(board);
 
@@ -257,6 +261,11 @@ namespace FlipFind.Tests
             plugin.Run("click b" + Partner(board, other));
             Assert.Equal("0", Text(plugin, "txtsuccess"));
             Assert.Equal("1", Text(plugin, "txtfailed"));
+
+            // the failed pair turns back with the card opened since
+            plugin.Run("wait 1.1");
+            plugin.Run("click b" + other);
+            Assert.Equal("0", Text(plugin, "txtsuccess"));
         }
 
         [Fact]

@@ -206,6 +206,8 @@ namespace FlipFind
             }
 
             clickedbutt.Clear();
+            clickcnt = 0;
+            clickedno[1] = 0;
             DispatcherTimer _dt = (DispatcherTimer)sender;
             _dt.Stop();
         }
