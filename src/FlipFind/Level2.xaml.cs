@@ -256,6 +256,9 @@ namespace FlipFind
             totclicks = 0;
             success = 0;
             failed = 0;
+            clickedbutt.Clear();
+            clickcnt = 0;
+            clickedno[1] = 0;
             for (int pos = 1; pos <= msize * msize; pos++)
             {
                 Button b = (Button)this.FindName("b" + pos);

@@ -266,6 +266,10 @@ namespace FlipFind.Tests
             plugin.Run("wait 1.1");
             plugin.Run("click b" + other);
             Assert.Equal("0", Text(plugin, "txtsuccess"));
+
+            plugin.Run("click reset");
+            plugin.Run("click b" + other);
+            Assert.Equal("0", Text(plugin, "txtsuccess"));
         }
 
         [Fact]

@@ -241,6 +241,9 @@ namespace FlipFind
             totclicks = 0;
             success = 0;
             failed = 0;
+            clickedbutt.Clear();
+            clickcnt = 0;
+            clickedno[1] = 0;
 
             for (int i = 1; i <= msize * msize; i++)
             {
