@@ -237,7 +237,7 @@ namespace FlipFind
             for (int pos = 1; pos <= msize * msize; pos++)
             {
                 Button b = (Button)this.FindName("b" + pos);
-                if (b.Content.ToString() == "x")
+                if (b.Content.ToString() == "x" || clickedbutt.Contains(b))
                     return false;
             }
             

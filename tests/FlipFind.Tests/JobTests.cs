@@ -157,6 +157,16 @@ namespace FlipFind.Tests
             plugin.Run("click CancelButton");
             Assert.Null(plugin.Find("txtmsg"));
             Assert.Equal("Play", ((Button)plugin.Find("btnplay")).Content);
+
+            // every card face up, but two pairs failed: they turn back, and the level goes on
+            plugin = Play(0);
+            int[] board = Board(plugin);
+            int other = Unequal(board);
+            foreach (int card in new[] { 1, other, Partner(board, 1), Partner(board, other) })
+                plugin.Run("click b" + card);
+            plugin.Run("wait 1.1");
+            Assert.Null(plugin.Find("txtmsg"));
+            Assert.Equal("x", Card(plugin, 1));
         }
 
         [Fact]
@@ -169,8 +179,7 @@ namespace FlipFind.Tests
             plugin.Run("click OKButton");
             Assert.NotNull(plugin.Find("btnplay"));
 
-            // as many failed flips as the game's 60 successful ones, two by two over unequal numbers,
-            // with cards left face down, since a board all face up is a finished level
+            // as many failed flips as the game's 60 successful ones, two by two over unequal numbers
             plugin = Play(3);
             int[] board = Board(plugin);
             int[] byNumber = Enumerable.Range(1, 64).OrderBy(c => board[c - 1]).ToArray();

@@ -223,7 +223,7 @@ namespace FlipFind
             for (int i = 1; i <= (msize * msize); i++)
             {
                 Button b = (Button)FindName("b" + i);
-                if (b.Content.ToString() == "x")
+                if (b.Content.ToString() == "x" || clickedbutt.Contains(b))
                     return false;
             }
             return true;
