@@ -11,7 +11,7 @@ namespace FlipFind
     public partial class Level0 : Page
     {
         int msize = 2; // must be an EVEN number
-        int[,] martix;
+        int[,] matrix;
         List<int> _lst = new List<int>();
         List<int> _nos = new List<int>();
 
@@ -28,7 +28,7 @@ namespace FlipFind
         public Level0()
         {
             InitializeComponent();
-            martix = new int[msize, msize];
+            matrix = new int[msize, msize];
             this.Loaded += new RoutedEventHandler(Level0_Loaded);
             cw.Closed += new EventHandler(cw_Closed);
         }
@@ -37,7 +37,7 @@ namespace FlipFind
         {
             InitializeComponent();
             this.allowcheat = allowcheat;
-            martix = new int[msize, msize];
+            matrix = new int[msize, msize];
             this.Loaded += new RoutedEventHandler(Level0_Loaded);
             cw.Closed += new EventHandler(cw_Closed);
         }
@@ -49,13 +49,13 @@ namespace FlipFind
             _nos = obj.GetSeqList();
 
 
-            // load the values in martix
+            // load the values in matrix
             int lst = 0;
             for (int i = 0; i < msize; i++)
             {
                 for (int j = 0; j < msize; j++)
                 {
-                    martix[i, j] = _lst[_nos[lst]];
+                    matrix[i, j] = _lst[_nos[lst]];
                     lst++;
                 }
             }
@@ -64,7 +64,7 @@ namespace FlipFind
             {
                 for (int j = 0; j < msize; j++)
                 {
-                    result.Text += martix[i, j].ToString().PadLeft(10);
+                    result.Text += matrix[i, j].ToString().PadLeft(10);
                 }
                 result.Text += "\n";
             }

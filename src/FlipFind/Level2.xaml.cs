@@ -12,7 +12,7 @@ namespace FlipFind
 {
     public partial class Level2 : Page
     {
-        int[,] martix;
+        int[,] matrix;
         int msize = 6;
         List<int> _lst = new List<int>();
         List<int> _nos = new List<int>();
@@ -35,7 +35,7 @@ namespace FlipFind
         {
             InitializeComponent();
 
-            martix = new int[msize, msize];
+            matrix = new int[msize, msize];
 
             this.Loaded += new RoutedEventHandler(Level2_Loaded);
         }
@@ -49,7 +49,7 @@ namespace FlipFind
             _success = success;
             this.showcheat = showcheat;
 
-            martix = new int[msize, msize];
+            matrix = new int[msize, msize];
 
             this.Loaded += new RoutedEventHandler(Level2_Loaded);
 
@@ -67,7 +67,7 @@ namespace FlipFind
             {
                 for (int c = 0; c < msize; c++)
                 {
-                    martix[n, c] = _lst[_nos[dup]];
+                    matrix[n, c] = _lst[_nos[dup]];
                     dup++;
                 }
             }
@@ -77,7 +77,7 @@ namespace FlipFind
             {
                 for (int c = 0; c < msize; c++)
                 {
-                    result.Text += martix[n, c].ToString().PadLeft(10);
+                    result.Text += matrix[n, c].ToString().PadLeft(10);
                 }
                 result.Text += "\n";
             }

@@ -12,7 +12,7 @@ namespace FlipFind
 {
     public partial class Level3 : Page
     {
-        private int[,] martix;
+        private int[,] matrix;
         private int msize = 8;
         private List<int> _lst = new List<int>();
         private List<int> _nos = new List<int>();
@@ -34,7 +34,7 @@ namespace FlipFind
         public Level3()
         {
             InitializeComponent();
-            martix = new int[msize, msize];
+            matrix = new int[msize, msize];
             Loaded += new RoutedEventHandler(Level3_Loaded);
         }
         public Level3(int totclicks,int success,int failed,bool showcheat)
@@ -44,7 +44,7 @@ namespace FlipFind
             _failed = failed;
             _success = success;
             this.showcheat = showcheat;
-            martix = new int[msize, msize];
+            matrix = new int[msize, msize];
             Loaded += new RoutedEventHandler(Level3_Loaded);
             cw.Closed += new EventHandler(cw_Closed);
         }
@@ -60,7 +60,7 @@ namespace FlipFind
             {
                 for (int j = 0; j < msize; j++)
                 {
-                    martix[i, j] = _lst[_nos[x]];
+                    matrix[i, j] = _lst[_nos[x]];
                     x++;
                 }
             }
@@ -69,7 +69,7 @@ namespace FlipFind
             {
                 for (int j = 0; j < msize; j++)
                 {
-                    result.Text += martix[i, j].ToString().PadLeft(10);
+                    result.Text += matrix[i, j].ToString().PadLeft(10);
                 }
                 result.Text += "\n";
             }
