@@ -24,7 +24,7 @@ namespace FlipFind
         {
             this.dupval = dupval;
             this.listsize = listsize;
-            CalCulateLists();
+            CalculateLists();
         }
 
         internal List<int> GetPopList()
@@ -37,7 +37,7 @@ namespace FlipFind
             return this._nos;
         }
 
-        internal void CalCulateLists()
+        internal void CalculateLists()
         {
             int no;
             while (_lst.Count < listsize)
