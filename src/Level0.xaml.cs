@@ -44,7 +44,7 @@ namespace FlipFind
 
         void Level0_Loaded(object sender, RoutedEventArgs e)
         {
-            LoadPosition obj = new LoadPosition((int)1, (int)(msize * msize));
+            LoadPosition obj = new LoadPosition(1, msize * msize);
             _lst = obj.GetPopList();
             _nos = obj.GetSeqList();
 
