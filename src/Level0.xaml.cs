@@ -44,9 +44,9 @@ namespace FlipFind
 
         void Level0_Loaded(object sender, RoutedEventArgs e)
         {
-            LoadPosition obj = new LoadPosition(1, msize * msize);
-            _lst = obj.GetPopList();
-            _nos = obj.GetSeqList();
+            LoadPosition lp = new LoadPosition(1, msize * msize);
+            _lst = lp.GetPopList();
+            _nos = lp.GetSeqList();
 
 
             // load the values in matrix

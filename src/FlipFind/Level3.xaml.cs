@@ -51,9 +51,9 @@ namespace FlipFind
 
         private void Level3_Loaded(object sender, RoutedEventArgs e)
         {
-            LoadPosition l1 = new LoadPosition(1, (msize * msize));
-            _lst = l1.GetPopList();
-            _nos = l1.GetSeqList();
+            LoadPosition lp = new LoadPosition(1, (msize * msize));
+            _lst = lp.GetPopList();
+            _nos = lp.GetSeqList();
 
             int x = 0;
             for (int i = 0; i < msize; i++)
