@@ -50,13 +50,13 @@ namespace FlipFind
 
 
             // load the values in matrix
-            int lst = 0;
+            int pos = 0;
             for (int i = 0; i < msize; i++)
             {
                 for (int j = 0; j < msize; j++)
                 {
-                    matrix[i, j] = _lst[_nos[lst]];
-                    lst++;
+                    matrix[i, j] = _lst[_nos[pos]];
+                    pos++;
                 }
             }
 

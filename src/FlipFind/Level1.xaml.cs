@@ -62,13 +62,13 @@ namespace FlipFind
             _lst = lp.GetPopList();
             _nos = lp.GetSeqList();
 
-            int dup = 0;
+            int pos = 0;
             for( int n = 0; n < msize; n++)
             {
                 for (int c = 0; c < msize; c++)
                 {
-                    matrix[n, c] = _lst[_nos[dup]];
-                    dup++;
+                    matrix[n, c] = _lst[_nos[pos]];
+                    pos++;
                 }
             }
 

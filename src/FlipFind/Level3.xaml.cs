@@ -55,13 +55,13 @@ namespace FlipFind
             _lst = lp.GetPopList();
             _nos = lp.GetSeqList();
 
-            int x = 0;
+            int pos = 0;
             for (int i = 0; i < msize; i++)
             {
                 for (int j = 0; j < msize; j++)
                 {
-                    matrix[i, j] = _lst[_nos[x]];
-                    x++;
+                    matrix[i, j] = _lst[_nos[pos]];
+                    pos++;
                 }
             }
 
