@@ -89,7 +89,7 @@ namespace FlipFind
             beep3.Play();
             Button b = (Button)sender;
             int i = 1;
-            int ck = -11;
+            int no = -11;
             for (i = 1; i <= (msize * msize); i++)
             {
                 if (b.Name == "b" + i)
@@ -102,11 +102,11 @@ namespace FlipFind
                             clickedno[1] = 0;
                         }
 
-                        ck = _lst[_nos[i - 1]];
-                        clickedno[clickcnt] = ck;
+                        no = _lst[_nos[i - 1]];
+                        clickedno[clickcnt] = no;
                         clickedbutt.Add(b);
                         clickcnt++;
-                        b.Content = ck.ToString();
+                        b.Content = no.ToString();
 
                         if (PerformCheck())
                         {
@@ -122,7 +122,7 @@ namespace FlipFind
                         else
                         {
                             if (clickcnt > 1)
-                                RevertBack(ck);
+                                RevertBack(no);
                         }
                         break;
                     }
