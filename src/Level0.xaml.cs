@@ -137,10 +137,10 @@ namespace FlipFind
             if (CheckWin())
             {
                 // show the completion message after a second
-                System.Windows.Threading.DispatcherTimer dt2 = new System.Windows.Threading.DispatcherTimer();
-                dt2.Interval = new TimeSpan(0, 0, 1);
-                dt2.Tick += new EventHandler(_dt_Tick);
-                dt2.Start();
+                System.Windows.Threading.DispatcherTimer _dt = new System.Windows.Threading.DispatcherTimer();
+                _dt.Interval = new TimeSpan(0, 0, 1);
+                _dt.Tick += new EventHandler(_dt_Tick);
+                _dt.Start();
             }
 
         }
