@@ -84,7 +84,9 @@ namespace FlipFind.Tests
             Assert.Equal("Play", ((Button)plugin.Find("btnplay")).Content);
             plugin.Run("wait 5.2");
             Assert.Equal("Find-N-Flip", Text(plugin, "txthead"));
-            plugin.Run("wait 5");
+            // the next change comes 1 to 5 s later, and the one after it at least 1 s after that
+            for (int i = 0; i < 52 && Text(plugin, "txthead") == "Find-N-Flip"; i++)
+                plugin.Run("wait 0.1");
             Assert.Equal("Flip-N-Find", Text(plugin, "txthead"));
         }
 
